@@ -7,6 +7,7 @@ using Brimerel.GCMS.ExtensionMethods;
 using Brimerel.GCMS.GC;
 using Brimerel.GCMS.Hermes;
 using DeviceInfo = Brimerel.GCMS.Hermes.DeviceInfo;
+using PhysicalQuantity = Brimerel.GCMS.Data.PhysicalQuantity;
 
 namespace Brimerel.GCMS.Hermes
 {

@@ -351,7 +351,7 @@ namespace Brimerel.GCMS.Hermes
             {
                 var methodType = GetInletType(i);
                 var configType = config.Inlet[i].InletType;
-                if (methodType != configType)
+                if (methodType != configType || (methodType == InletType.SSL && GetInletSubtype(i) != config.Inlet[i].InletSubtype))
                 {
                     Inlet[i] = InletMethod.Create(config.Inlet[i]);
                 }
@@ -360,6 +360,7 @@ namespace Brimerel.GCMS.Hermes
                     PTVMethod ptv = (PTVMethod)Inlet[i];
                     if (ptv.CryogenicsEnable && !config.Inlet[i].HasCryogenics)
                     {
+                        ptv.CryogenicsEnable = false;
                         // Raises each PTV temperature stage to the lowest temperature reachable
                         // without cryo.
                         Temperature cryoOffTemp = DeviceInfo.PTV.Temperature_MinNoCryo;
@@ -412,7 +413,7 @@ namespace Brimerel.GCMS.Hermes
                     {
                         // Either front carrier (from inlet 0) or back carrier (from inlet 1) must be on
                         if ((tcd.CarrierSource == TCDCarrierSource.Front && !Inlet[0].IsCarrierOn) ||
-                            (tcd.CarrierSource == TCDCarrierSource.Back && !Inlet[1].IsCarrierOn))
+                            (tcd.CarrierSource == TCDCarrierSource.Rear && !Inlet[1].IsCarrierOn))
                             error |= ValidateError.TCDFilament;
                     }
                 }

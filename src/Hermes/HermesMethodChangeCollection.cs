@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using Brimerel.GCMS.Data;
-using Brimerel.GCMS.Data.BaseUnits;
 using Brimerel.GCMS.ExtensionMethods;
 using Brimerel.GCMS.GC;
 using Brimerel.GCMS.Hermes.DeviceInfo;

@@ -5,6 +5,8 @@ using Brimerel.GCMS.GC;
 
 namespace Brimerel.GCMS.Hermes.DeviceInfo
 {
+    using Resources = Brimerel.GCMS.Properties.Resources;
+
     /// <summary>
     /// Abstracts some information common and necessary to communicate with the Hermes device.
     /// </summary>
@@ -167,6 +169,27 @@ namespace Brimerel.GCMS.Hermes.DeviceInfo
         public static readonly VolumeFlow MakeupGasFlow_Min = VolumeFlow.FromMilPerMinute(5);
         public static readonly VolumeFlow MakeupGasFlow_Max = VolumeFlow.FromMilPerMinute(500);
         public static readonly VolumeFlow MakeupGasFlow_Default = VolumeFlow.FromMilPerMinute(15);
+    }
+
+    /// <summary>
+    /// Detector properties for TCD.
+    /// </summary>
+    public static class TCD
+    {
+        public static readonly string DataUnits = Resources.Units_Millivolts;
+        public static readonly string DataUnits1000 = Resources.Units_Microvolts;
+        /// <summary>
+        /// 1.5 mV × 1000 = 1500, which is the value in microvolts, matching DataUnits1000.
+        /// </summary>
+        public const double DataIntegerScaleFactor = 1000;
+
+        public static readonly Temperature Temperature_Default = Temperature.FromCelsius(200);
+        public static readonly VolumeFlow ReferenceGasFlow_Default = VolumeFlow.FromMilPerMinute(1);
+        /// <summary>
+        /// The filament runs this much hotter than the detector block with hydrogen or helium
+        /// carrier.
+        /// </summary>
+        public static readonly TemperatureDifference FilamentTemperatureOffset_Default_H2He = TemperatureDifference.FromCelsius(100);
     }
 
     /// <summary>

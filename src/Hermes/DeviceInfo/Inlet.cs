@@ -5,6 +5,8 @@ using Brimerel.GCMS.Properties;
 
 namespace Brimerel.GCMS.Hermes.DeviceInfo
 {
+    using Resources = Brimerel.GCMS.Properties.Resources;
+
     /// <summary>
     /// This class abstracts inlet information needed to communicate with the Hermes device.
     /// </summary>
