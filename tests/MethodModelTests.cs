@@ -140,5 +140,32 @@ namespace Brimerel.GCMS.Hermes.Tests
             Assert.Equal(configXml, TestData.ToXml(config));
             Assert.NotEqual(configXml, TestData.ToXml(configCopy));
         }
+
+        [Fact]
+        public void ConfigMatchRules()
+        {
+            HermesConfig config = TestData.FullConfig();
+            var other = (HermesConfig)config.Clone();
+            other.DeviceName = "Other";
+            other.Detector[0] = new HermesConfig.DetectorConfig("Other") { DetectorType = DetectorType.FID, MakeupGasType = MakeupGasType.ArgonMethane };
+            Assert.True(config.IsMatch(other, false));
+            Assert.False(config.IsMatch(other, true));
+
+            other = (HermesConfig)config.Clone();
+            other.CryogenicsType = CryogenicsType.CarbonDioxide;
+            Assert.True(config.IsMatch(other, false));
+            Assert.False(config.IsMatch(other, true));
+            other.HasAuxControlModule = config.HasAuxControlModule = false;
+            Assert.True(config.IsMatch(other, true));
+
+            other.Inlet[1] = new HermesConfig.InletConfig("Back") { InletType = InletType.PTV };
+            Assert.False(config.IsMatch(other, false));
+            Assert.False(config.IsMatch(null, false));
+
+            config.TCPTimeout = TimeSpan.FromSeconds(2);
+            Assert.Equal(HermesConfig.MinTCPTimeout, config.TCPTimeout);
+            config.HasAuxCarrierModule1 = false;
+            Assert.Equal(0, config.NumAuxCarriers);
+        }
     }
 }
