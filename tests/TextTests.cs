@@ -99,6 +99,7 @@ namespace Brimerel.GCMS.Hermes.Tests
             ((ECDMethod)edited.Detector[1]).PulseAmplitude = Voltage.FromVolts(30);
             ((NPDMethod)edited.Detector[3]).SourceCurrent = Current.FromAmps(3);
             edited.Aux.TemperatureZone[0] = new AuxMethod.AuxZone<Temperature>(true, Temperature.FromCelsius(130));
+            edited.Events.ValveOvenEventDefaults[7] = true;
             edited.Events.Events[2] = new EventsMethod.ExternalEvent(TimeSpan.FromMinutes(1.5), 2, false);
 
             string[] differences = edited.GetMethodChanges(method).DifferenceStrings;
@@ -118,6 +119,7 @@ namespace Brimerel.GCMS.Hermes.Tests
                 "Back ECD Pulse Amplitude\t50 V\t30 V",
                 "Aux Left NPD Source Current\t2.5 A\t3 A",
                 "Aux Control 1 Temperature\t120ºC\t130ºC",
+                "Valve Oven Event 8 Default Initial Value\tFalse\tTrue",
                 "External On #3\tTrue\tFalse",
             }, differences);
         }

@@ -661,7 +661,7 @@ namespace Brimerel.GCMS.Hermes
 			{
 				for (int i = 0; i < events1.ValveOvenEventDefaults.Length; i++)
 				{
-					AddChange(string.Format(Resources.MethodChange_ExternalEventDefaults, i + 1),
+					AddChange(string.Format(Resources.MethodChange_ValveOvenEventDefaults, i + 1),
 						events1.ValveOvenEventDefaults[i], events2.ValveOvenEventDefaults[i]);
 				}
 			}
