@@ -165,6 +165,7 @@ namespace Brimerel.GCMS.Hermes.Tests
                 new XmlRequest(XmlRequest.RequestType.SendColumnInfo, new ColumnInfoData(InletLocation.Front, column)),
                 new XmlRequest(XmlRequest.RequestType.SendMeasuredFlow, new MeasuredFlowData(InletLocation.Back, VolumeFlow.FromMilPerMinute(1.1))),
                 new XmlRequest(XmlRequest.RequestType.AppendCustomMaintenanceItem, "Gold seal"),
+                new XmlRequest(XmlRequest.RequestType.DeleteCustomMaintenanceItem, 2),
                 new XmlRequest(XmlRequest.RequestType.GetStatus),
             };
             foreach (XmlRequest request in requests)

@@ -46,10 +46,12 @@ namespace Brimerel.GCMS.Hermes.Tests
             foreach (SSLMode mode in new[] { SSLMode.Split, SSLMode.SplitlessWithSurge })
             {
                 config.Inlet[0] = new HermesConfig.InletConfig("Front") { InletType = InletType.SSL };
+                config.Detector[1] = new HermesConfig.DetectorConfig("ECD") { DetectorType = DetectorType.ECD };
                 method.AdjustToConfig(config);
                 ((SSLMethod)method.Inlet[0]).SplitMode = mode;
                 text = method.GetMethodText(PressureUnits.KPA);
                 AssertWellFormed(text);
+                Assert.Contains("  ECD Pulse Width:                      1 µs", text);
                 text = text.SkipWhile(l => l != "Front SSL Method").TakeWhile(l => l != string.Empty).ToList();
                 Assert.Contains("  Backflush Duration:                   GC Run Time", text);
                 Assert.Equal(mode == SSLMode.SplitlessWithSurge, text.Contains("  Surge Pressure:                       3 kPa"));
