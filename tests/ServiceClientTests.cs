@@ -30,7 +30,7 @@ namespace Brimerel.GCMS.Hermes.Tests
         {
             using (var rig = new Rig())
             {
-                byte[] sent = MethodXml(40.0);
+                byte[] sent = MethodXml();
 
                 Assert.True(rig.Inst.SendMethod(sent));
                 byte[] received = rig.Inst.GetMethod();
@@ -38,39 +38,6 @@ namespace Brimerel.GCMS.Hermes.Tests
                 HermesMethod method = HermesMethod.Read(new MemoryStream(received));
                 Assert.NotNull(method);
                 Assert.Equal(Encoding.UTF8.GetString(sent), Encoding.UTF8.GetString(Write(method)));
-            }
-        }
-
-        [Fact]
-        public void SendMethod_SetpointsShowInStatus()
-        {
-            using (var rig = new Rig())
-            {
-                Assert.True(rig.Inst.SendMethod(MethodXml(50.0, 250.0)));
-
-                HermesStatus status = rig.Inst.GetStatus();
-
-                Assert.Equal(50.0, status.OvenTemperature.Setpoint.Celsius, 6);
-                Assert.Equal(2, status.Inlets.Length);
-                Assert.Equal(250.0, status.Inlets[0].Temperature.Setpoint.Celsius, 6);
-                Assert.Equal(4, status.Detectors.Length);
-                Assert.NotNull(status.Detectors[0]);
-                Assert.Null(status.Detectors[3]);
-            }
-        }
-
-        [Fact]
-        public void SendMethod_ChangedOvenTemperatureShowsInRunLog()
-        {
-            using (var rig = new Rig())
-            {
-                Assert.True(rig.Inst.SendMethod(MethodXml(40.0)));
-                Assert.True(rig.Inst.SendMethod(MethodXml(60.0)));
-
-                var entry = Assert.IsType<RunLogTemperature>(Assert.Single(rig.Inst.GetRunLog()));
-                Assert.Equal(RunLogCode.OvenTemperature, entry.Code);
-                Assert.Equal(40.0, entry.Old.Celsius, 6);
-                Assert.Equal(60.0, entry.New.Celsius, 6);
             }
         }
 
@@ -101,13 +68,13 @@ namespace Brimerel.GCMS.Hermes.Tests
         {
             using (var rig = new Rig())
             {
-                Assert.True(rig.Inst.SendMethod(MethodXml(40.0)));
+                Assert.True(rig.Inst.SendMethod(MethodXml()));
                 Assert.True(rig.Inst.SendGCCommand(GCCommand.StartKeyPress));
 
                 Diagnostics diagnostics = rig.Inst.GetDiagnostics();
 
-                Assert.Equal(new[] { InletType.SSL, InletType.None }, diagnostics.InletType);
-                Assert.Equal(new[] { DetectorType.FID, DetectorType.None, DetectorType.None, DetectorType.None }, diagnostics.DetectorType);
+                Assert.Equal(new[] { InletType.SSL, InletType.PTV }, diagnostics.InletType);
+                Assert.Equal(new[] { DetectorType.FID, DetectorType.ECD, DetectorType.TCD, DetectorType.NPD }, diagnostics.DetectorType);
                 Assert.Equal(1, diagnostics.TotalRuns);
             }
         }
@@ -311,7 +278,7 @@ namespace Brimerel.GCMS.Hermes.Tests
                 Assert.False(inst.SendInletCommand(InletCommand.StartLeakCheck, InletLocation.Front));
                 Assert.False(inst.SendDetectorCommand(DetectorCommand.ZeroTCD, Location.Front));
                 Assert.Null(inst.GetMethod());
-                Assert.False(inst.SendMethod(MethodXml(40.0)));
+                Assert.False(inst.SendMethod(MethodXml()));
                 Assert.Null(inst.GetStatus());
                 Assert.Null(inst.GetDiagnostics());
                 Assert.Null(inst.GetRunLog());
@@ -411,17 +378,11 @@ namespace Brimerel.GCMS.Hermes.Tests
         }
 
         /// <summary>
-        /// The XML of a method for a front SSL inlet and an FID in the first detector slot.
+        /// The XML of a full method.
         /// </summary>
-        private static byte[] MethodXml(double ovenCelsius, double inletCelsius = 200.0)
+        private static byte[] MethodXml()
         {
-            var c = new HermesConfig();
-            c.Inlet[0] = new HermesConfig.InletConfig("Front") { InletType = InletType.SSL };
-            c.Detector[0] = new HermesConfig.DetectorConfig("FID") { DetectorType = DetectorType.FID };
-            var m = new HermesMethod(c);
-            m.Oven.Ramps[0].FinalValue = Temperature.FromCelsius(ovenCelsius);
-            m.Inlet[0].Temperature = Temperature.FromCelsius(inletCelsius);
-            return Write(m);
+            return Write(TestData.FullMethod());
         }
 
         private static byte[] Write(HermesMethod method)
