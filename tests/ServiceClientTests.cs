@@ -37,7 +37,7 @@ namespace Brimerel.GCMS.Hermes.Tests
 
                 HermesMethod method = HermesMethod.Read(new MemoryStream(received));
                 Assert.NotNull(method);
-                Assert.Equal(Encoding.UTF8.GetString(sent), Encoding.UTF8.GetString(Write(method)));
+                Assert.Equal(Encoding.UTF8.GetString(sent), TestData.ToXml(method));
             }
         }
 
@@ -382,16 +382,7 @@ namespace Brimerel.GCMS.Hermes.Tests
         /// </summary>
         private static byte[] MethodXml()
         {
-            return Write(TestData.FullMethod());
-        }
-
-        private static byte[] Write(HermesMethod method)
-        {
-            using (var stream = new MemoryStream())
-            {
-                Assert.True(method.Write(stream));
-                return stream.ToArray();
-            }
+            return Encoding.UTF8.GetBytes(TestData.ToXml(TestData.FullMethod()));
         }
 
         /// <summary>

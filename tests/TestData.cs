@@ -79,7 +79,7 @@ namespace Brimerel.GCMS.Hermes.Tests
         {
             using (var stream = new MemoryStream())
             {
-                Assert(settings.Write(stream));
+                Xunit.Assert.True(settings.Write(stream));
                 return Encoding.UTF8.GetString(stream.ToArray());
             }
         }
@@ -88,11 +88,6 @@ namespace Brimerel.GCMS.Hermes.Tests
         {
             using (var stream = new MemoryStream(Encoding.UTF8.GetBytes(xml)))
                 return InstrumentSettings<T>.Read(stream);
-        }
-
-        private static void Assert(bool written)
-        {
-            Xunit.Assert.True(written);
         }
     }
 }
