@@ -105,6 +105,10 @@ namespace Brimerel.GCMS.Hermes.Tests
                 HermesConfig config = TestData.FullConfig();
                 config.DeviceName = "GC 2";
                 Assert.True(config.XcalWriteToRegistry(instID));
+                var written = new MemoryStream();
+                Assert.True(config.Write(written));
+                using (RegistryKey settings = Registry.LocalMachine.OpenSubKey(key + @"\Settings"))
+                    Assert.Equal(written.ToArray(), (byte[])settings.GetValue(null));
                 Assert.Equal(TestData.ToXml(config), TestData.ToXml(HermesConfig.XcalReadFromRegistry(instID)));
             }
             finally
@@ -146,12 +150,14 @@ namespace Brimerel.GCMS.Hermes.Tests
                 new RunLogTemperature(200, RunLogCode.OvenTemperature, 29815, 31315),
                 new RunLogCurrent(300, RunLogCode.Unknown, 250, 300, DetectorType.ECD),
                 new RunLogFlowRate(400, RunLogCode.Unknown, 500, 1500),
+                new RunLogTemperatureRate(500, RunLogCode.Unknown, 500, 1000),
             };
             RunLogEntry[] logBack = RoundTrip(log);
             Assert.Equal(TimeSpan.FromMinutes(1.5), Assert.IsType<RunLogEvent>(logBack[0]).RunTime);
             Assert.Equal(40, Assert.IsType<RunLogTemperature>(logBack[1]).New.Celsius, 6);
             Assert.Equal(3, Assert.IsType<RunLogCurrent>(logBack[2]).New.NanoAmps, 6);
             Assert.Equal(1.5, Assert.IsType<RunLogFlowRate>(logBack[3]).New.PerMinute.MilPerMinute, 6);
+            Assert.EndsWith(": 5 -> 10 °C/min", logBack[4].Description);
 
             var leakCheck = new LeakCheckParams { PressureSetpoint = Pressure.FromKPA(200), PressureAllowedDrop = Pressure.FromKPA(2), Duration = TimeSpan.FromMinutes(5) };
             var column = new ColumnInfo { ColumnLength = Length.FromMeters(30), ColumnID = Length.FromMeters(0.00025), ColumnDescription = "5% phenyl", UsePreColumn = true };

@@ -1074,7 +1074,7 @@ namespace Brimerel.GCMS.Hermes
                     return false;
                 try
                 {
-                    byte[] b = ms.GetBuffer();
+                    byte[] b = ms.ToArray();
 
                     string keyName = XcalSettingsKeyFullName(instID);
                     // CreateSubKey opens the key or creates it. Writing under LocalMachine can be

@@ -353,6 +353,14 @@ namespace Brimerel.GCMS.Hermes
                 var configType = config.Inlet[i].InletType;
                 if (methodType != configType || (methodType == InletType.SSL && GetInletSubtype(i) != config.Inlet[i].InletSubtype))
                 {
+                    // An Inlet array read from a file can have fewer than two entries; it is grown
+                    // like the Detector array below.
+                    if (i >= Inlet.Length)
+                    {
+                        InletMethod[] resizedInlets = Inlet;
+                        Array.Resize(ref resizedInlets, 2);
+                        Inlet = resizedInlets;
+                    }
                     Inlet[i] = InletMethod.Create(config.Inlet[i]);
                 }
                 else if (methodType == InletType.PTV)
@@ -412,8 +420,9 @@ namespace Brimerel.GCMS.Hermes
                     if (tcd.FilamentPowerOn)
                     {
                         // Either front carrier (from inlet 0) or back carrier (from inlet 1) must be on
-                        if ((tcd.CarrierSource == TCDCarrierSource.Front && !Inlet[0].IsCarrierOn) ||
-                            (tcd.CarrierSource == TCDCarrierSource.Rear && !Inlet[1].IsCarrierOn))
+                        // An empty inlet slot has no carrier.
+                        if ((tcd.CarrierSource == TCDCarrierSource.Front && (GetInletType(0) == InletType.None || !Inlet[0].IsCarrierOn)) ||
+                            (tcd.CarrierSource == TCDCarrierSource.Rear && (GetInletType(1) == InletType.None || !Inlet[1].IsCarrierOn)))
                             error |= ValidateError.TCDFilament;
                     }
                 }
