@@ -45,22 +45,22 @@ namespace Brimerel.GCMS.Hermes {
         /// below.
         /// </summary>
         public bool HasAuxControlHeater {
-            get { return this.TemperatureZone != null && this.TemperatureZone.Length == 2; }
+            get { return this.TemperatureZone != null && this.TemperatureZone.Length == HermesConfig.NumAuxControlHeaters; }
         }
 
         public bool HasValveOvenHeater {
-            get { return this.ValveOvenZone != null && this.ValveOvenZone.Length == 2; }
+            get { return this.ValveOvenZone != null && this.ValveOvenZone.Length == HermesConfig.NumValveOvenHeaters; }
         }
 
         /// <summary>
         /// Only a length of exactly 3 counts as present, for both carrier modules.
         /// </summary>
         public bool HasAuxCarrier1 {
-            get { return this.Carrier1 != null && this.Carrier1.Length == 3; }
+            get { return this.Carrier1 != null && this.Carrier1.Length == HermesConfig.NumAuxCarriersPerModule; }
         }
 
         public bool HasAuxCarrier2 {
-            get { return this.Carrier2 != null && this.Carrier2.Length == 3; }
+            get { return this.Carrier2 != null && this.Carrier2.Length == HermesConfig.NumAuxCarriersPerModule; }
         }
 
         /// <summary>
@@ -73,8 +73,8 @@ namespace Brimerel.GCMS.Hermes {
 
             HermesMethod.AddMethodLabel(list, Resources.Method_AuxMethod);
 
-            if (this.HasAuxControlHeater && this.TemperatureZone != null) {
-                for (int i = 0; i < 2; i++) {
+            if (this.HasAuxControlHeater) {
+                for (int i = 0; i < HermesConfig.NumAuxControlHeaters; i++) {
                     HermesMethod.AddMethodString(list, string.Format(
                         Resources.Method_AuxControlTempEnable, i + 1, this.TemperatureZone[i].Enable.ToOnOff()));
 
@@ -87,31 +87,31 @@ namespace Brimerel.GCMS.Hermes {
                 }
             }
 
-            if (this.HasValveOvenHeater && this.ValveOvenZone != null) {
-                for (int q = 0; q < 2; q++) {
+            if (this.HasValveOvenHeater) {
+                for (int i = 0; i < HermesConfig.NumValveOvenHeaters; i++) {
                     HermesMethod.AddMethodString(list, string.Format(
-                        Resources.Method_ValveOvenTempEnable, q + 1, this.ValveOvenZone[q].Enable.ToOnOff()));
+                        Resources.Method_ValveOvenTempEnable, i + 1, this.ValveOvenZone[i].Enable.ToOnOff()));
 
-                    if (this.ValveOvenZone[q].Enable) {
+                    if (this.ValveOvenZone[i].Enable) {
                         HermesMethod.AddMethodString(list, string.Format(
-                            Resources.Method_ValveOvenTempValue, q + 1, this.ValveOvenZone[q].Value.Celsius));
+                            Resources.Method_ValveOvenTempValue, i + 1, this.ValveOvenZone[i].Value.Celsius));
                     }
                 }
             }
 
-            for (int m = 0; m < 2; m++) {
+            for (int m = 0; m < HermesConfig.NumAuxCarrierModules; m++) {
                 bool hasAuxCarrier = m == 0 ? this.HasAuxCarrier1 : this.HasAuxCarrier2;
 
                 if (hasAuxCarrier) {
                     Carrier[] carriers = m == 0 ? this.Carrier1 : this.Carrier2;
 
-                    for (int n = 0; n < 3; n++) {
+                    for (int n = 0; n < HermesConfig.NumAuxCarriersPerModule; n++) {
                         // Carriers are numbered across both modules. For example, module 2 (m = 1)
-                        // with n = 0 gives num = 3, labelled "4". So module 2 shows 4–6 even when
+                        // with n = 0 gives carrierIndex = 3, labelled "4". So module 2 shows 4–6 even when
                         // module 1 is absent.
-                        int num = (m * 3) + n;
+                        int carrierIndex = (m * HermesConfig.NumAuxCarriersPerModule) + n;
                         HermesMethod.AddMethodString(list, string.Format(
-                            Resources.Method_AuxCarrierMethod, num + 1));
+                            Resources.Method_AuxCarrierMethod, carrierIndex + 1));
                         carriers[n].AppendMethodText(list);
                     }
                 }
@@ -155,8 +155,8 @@ namespace Brimerel.GCMS.Hermes {
                 this.TemperatureZone = null;
             } else if (!this.HasAuxControlHeater) {
                 // New zones start disabled at the default temperature.
-                this.TemperatureZone = new AuxZone<Temperature>[2];
-                for (int i = 0; i < 2; i++) {
+                this.TemperatureZone = new AuxZone<Temperature>[HermesConfig.NumAuxControlHeaters];
+                for (int i = 0; i < HermesConfig.NumAuxControlHeaters; i++) {
                     this.TemperatureZone[i] = new AuxZone<Temperature>(false, DeviceInfo.AuxControl.Temperature_Default);
                 }
             }
@@ -165,8 +165,8 @@ namespace Brimerel.GCMS.Hermes {
             if (!config.HasValveOvenHeater) {
                 this.ValveOvenZone = null;
             } else if (!this.HasValveOvenHeater) {
-                this.ValveOvenZone = new AuxZone<Temperature>[2];
-                for (int i = 0; i < 2; i++) {
+                this.ValveOvenZone = new AuxZone<Temperature>[HermesConfig.NumValveOvenHeaters];
+                for (int i = 0; i < HermesConfig.NumValveOvenHeaters; i++) {
                     this.ValveOvenZone[i] = new AuxZone<Temperature>(false, DeviceInfo.ValveOven.Temperature_Default);
                 }
             }
@@ -175,8 +175,8 @@ namespace Brimerel.GCMS.Hermes {
             if (!config.HasAuxCarrierModule1) {
                 this.Carrier1 = null;
             } else if (!this.HasAuxCarrier1) {
-                this.Carrier1 = new Carrier[3];
-                for (int i = 0; i < 3; i++) {
+                this.Carrier1 = new Carrier[HermesConfig.NumAuxCarriersPerModule];
+                for (int i = 0; i < HermesConfig.NumAuxCarriersPerModule; i++) {
                     // New carriers get one default flow ramp and one default pressure ramp. The
                     // programmed modes need these ramps when writing text.
                     this.Carrier1[i] = new Carrier(true);
@@ -186,8 +186,8 @@ namespace Brimerel.GCMS.Hermes {
             if (!config.HasAuxCarrierModule2) {
                 this.Carrier2 = null;
             } else if (!this.HasAuxCarrier2) {
-                this.Carrier2 = new Carrier[3];
-                for (int i = 0; i < 3; i++) {
+                this.Carrier2 = new Carrier[HermesConfig.NumAuxCarriersPerModule];
+                for (int i = 0; i < HermesConfig.NumAuxCarriersPerModule; i++) {
                     this.Carrier2[i] = new Carrier(true);
                 }
             }

@@ -22,14 +22,14 @@ namespace Brimerel.GCMS.Hermes
 			// These lengths set the slot count: 2 inlet slots and 4 detector slots, indexed by
 			// slot number. Code that walks the slots depends on them, and changing one changes the
 			// shape of what is sent. Enum elements hold their zero value until filled.
-			InletType = new InletType[2];
-			InletSubtype = new InletSubtype[2];
-			DetectorType = new DetectorType[4];
+			InletType = new InletType[HermesConfig.NumInlets];
+			InletSubtype = new InletSubtype[HermesConfig.NumInlets];
+			DetectorType = new DetectorType[HermesConfig.NumDetectors];
 			// Version and serial strings start null, not white space, until something fills them.
-			InletVersion = new string[2];
-			DetectorVersion = new string[4];
-			InletSerialNum = new string[2];
-			DetectorSerialNum = new string[4];
+			InletVersion = new string[HermesConfig.NumInlets];
+			DetectorVersion = new string[HermesConfig.NumDetectors];
+			InletSerialNum = new string[HermesConfig.NumInlets];
+			DetectorSerialNum = new string[HermesConfig.NumDetectors];
 			// A MAC address is 6 bytes and an IPv4 address 4 bytes, so these lengths only fit IPv4
 			// settings.
 			MACAddress = new byte[6];
@@ -37,7 +37,7 @@ namespace Brimerel.GCMS.Hermes
 			IPSubnetMask = new byte[4];
 			GatewayIPAddress = new byte[4];
 			InletManifoldTemperature = new Temperature[4];
-			DetectorManifoldTemperature = new Temperature[4];
+			DetectorManifoldTemperature = new Temperature[HermesConfig.NumDetectors];
 		}
 
 		///<summary>The type of installed Inlet. </summary>

@@ -25,7 +25,7 @@ namespace Brimerel.GCMS.Hermes
             MakeupGasFlow = DeviceInfo.ECD.MakeupGasFlow_Default;
             ReferenceCurrent = DeviceInfo.ECD.ReferenceCurrent_Default;
             PulseAmplitude = DeviceInfo.ECD.PulseAmplitude_Default;
-            PulseWidthMicroseconds = 1.0;
+            PulseWidthMicroseconds = DeviceInfo.ECD.PulseWidthMicroseconds_Default;
         }
 
         /// <summary>

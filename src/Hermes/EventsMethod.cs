@@ -115,7 +115,7 @@ namespace Brimerel.GCMS.Hermes
                     // Every aux carrier event needs module 1. Indices 3 and up also need module 2,
                     // so indices 0 to 2 work with module 1 alone. For example, Index 3 (reported
                     // as channel 4) fails when module 2 is absent.
-                    if (!config.HasAuxCarrierModule1 || (!config.HasAuxCarrierModule2 && afcEvent.Index >= 3))
+                    if (!config.HasAuxCarrierModule1 || (!config.HasAuxCarrierModule2 && afcEvent.Index >= HermesConfig.NumAuxCarriersPerModule))
                     {
                         delete = true;
                     }
@@ -174,7 +174,7 @@ namespace Brimerel.GCMS.Hermes
                 {
                     AuxCarrierEvent afcEvent = (AuxCarrierEvent)evnt;
 
-                    if (!config.HasAuxCarrierModule1 || (!config.HasAuxCarrierModule2 && afcEvent.Index >= 3))
+                    if (!config.HasAuxCarrierModule1 || (!config.HasAuxCarrierModule2 && afcEvent.Index >= HermesConfig.NumAuxCarriersPerModule))
                     {
                         delete = true;
                     }

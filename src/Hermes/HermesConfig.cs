@@ -73,8 +73,7 @@ namespace Brimerel.GCMS.Hermes
             DeviceName = Brimerel.GCMS.Properties.Resources.DeviceNameDefault;
             IPAddress = new IPAddress(new byte[] { 169, 254, 250, 5 });
             TCPPort = 2551;
-            // This equals MinTCPTimeout, the smallest value the setter accepts.
-            TCPTimeout = TimeSpan.FromSeconds(5);
+            TCPTimeout = MinTCPTimeout;
 
             PressureUnits = PressureUnits.KPA;
             LockGCInputDuringRun = true;

@@ -29,7 +29,7 @@ namespace Brimerel.GCMS.Hermes
         {
             // Only instrument IDs 0 and 1 are valid. This throw sits outside the try, so it
             // reaches the caller, while any failure to open or read the file only yields null.
-            if (instID >= 2)
+            if (instID >= HermesConfig.XcalMaxDeviceInstances)
                 throw new Exception("Invalid instrument instance ID.");
 
             HermesMethod method = null;
@@ -95,8 +95,8 @@ namespace Brimerel.GCMS.Hermes
             CustomDataAcqTime = TimeSpan.FromMinutes(10);
             Oven = new OvenMethod();
             // The slots start as null, and the GetXxxType helpers report null slots as None.
-            Inlet = new InletMethod[2];
-            Detector = new DetectorMethod[4];
+            Inlet = new InletMethod[HermesConfig.NumInlets];
+            Detector = new DetectorMethod[HermesConfig.NumDetectors];
             Aux = new AuxMethod();
             Events = new EventsMethod();
             // This property is static, so each construction turns alignment back on for all method
@@ -116,7 +116,7 @@ namespace Brimerel.GCMS.Hermes
             // Initialize inlets based on config.
             if (config != null)
             {
-                for (int i = 0; i < 2; i++)
+                for (int i = 0; i < HermesConfig.NumInlets; i++)
                 {
                     Inlet[i] = InletMethod.Create(config.Inlet[i]);
                 }
@@ -125,7 +125,7 @@ namespace Brimerel.GCMS.Hermes
             // Initialize detectors based on config.
             if (config != null)
             {
-                for (int i = 0; i < 4; i++)
+                for (int i = 0; i < HermesConfig.NumDetectors; i++)
                 {
                     // Slot index i is cast to Location, so Location values 0 to 3 name the
                     // detector slots in order.
@@ -279,7 +279,7 @@ namespace Brimerel.GCMS.Hermes
                 return false;
             }
 
-            for (int i = 0; i < 2; i++)
+            for (int i = 0; i < HermesConfig.NumInlets; i++)
             {
                 var methodType = GetInletType(i);
                 var methodSubtype = GetInletSubtype(i);
@@ -307,7 +307,7 @@ namespace Brimerel.GCMS.Hermes
                 }
             }
 
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < HermesConfig.NumDetectors; i++)
             {
                 var methodType = GetDetectorType(i);
                 var configType = config.Detector[i].DetectorType;
@@ -347,7 +347,7 @@ namespace Brimerel.GCMS.Hermes
                         ramp.FinalValue = cryoOffTemp;
                 }
             }
-            for (int i = 0; i < 2; i++)
+            for (int i = 0; i < HermesConfig.NumInlets; i++)
             {
                 var methodType = GetInletType(i);
                 var configType = config.Inlet[i].InletType;
@@ -358,7 +358,7 @@ namespace Brimerel.GCMS.Hermes
                     if (i >= Inlet.Length)
                     {
                         InletMethod[] resizedInlets = Inlet;
-                        Array.Resize(ref resizedInlets, 2);
+                        Array.Resize(ref resizedInlets, HermesConfig.NumInlets);
                         Inlet = resizedInlets;
                     }
                     Inlet[i] = InletMethod.Create(config.Inlet[i]);
@@ -384,7 +384,7 @@ namespace Brimerel.GCMS.Hermes
                 }
             }
 
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < HermesConfig.NumDetectors; i++)
             {
                 var methodType = GetDetectorType(i);
                 var configType = config.Detector[i].DetectorType;
@@ -395,9 +395,9 @@ namespace Brimerel.GCMS.Hermes
                     // by ref, so a local is used instead of the property.
                     if (i >= Detector.Length)
                     {
-                        DetectorMethod[] resizedDetectorRelays = Detector;
-                        Array.Resize(ref resizedDetectorRelays, 4);
-                        Detector = resizedDetectorRelays;
+                        DetectorMethod[] resizedDetectors = Detector;
+                        Array.Resize(ref resizedDetectors, HermesConfig.NumDetectors);
+                        Detector = resizedDetectors;
                     }
                     Detector[i] = DetectorMethod.Create(config.Detector[i], (Location)i);
                 }
@@ -511,7 +511,7 @@ namespace Brimerel.GCMS.Hermes
             list.Add(string.Empty);
             Oven.AppendMethodText(list);
 
-            for (int i = 0; i < 2; i++)
+            for (int i = 0; i < HermesConfig.NumInlets; i++)
             {
                 if (Inlet[i] != null)
                 {

@@ -43,7 +43,7 @@ namespace Brimerel.GCMS.Hermes
 
 			// Two inlet positions are checked, cast to Location 0 and 1. Each method's Inlet array
 			// must have at least two entries.
-			for (int i = 0; i < 2; i++)
+			for (int i = 0; i < HermesConfig.NumInlets; i++)
 			{
 				InletMethod inlet1 = method1.Inlet[i];
 				InletMethod inlet2 = method2.Inlet[i];
@@ -60,7 +60,7 @@ namespace Brimerel.GCMS.Hermes
 
 			// Four detector positions are checked, cast to Location 0 to 3. Each method's Detector
 			// array must have at least four entries.
-			for (int i = 0; i < 4; i++)
+			for (int i = 0; i < HermesConfig.NumDetectors; i++)
 			{
 				DetectorMethod detector1 = method1.Detector[i];
 				DetectorMethod detector2 = method2.Detector[i];
@@ -538,7 +538,7 @@ namespace Brimerel.GCMS.Hermes
 				}
 			}
 
-			for (int j = 0; j < 2; j++)
+			for (int j = 0; j < HermesConfig.NumAuxCarrierModules; j++)
 			{
 				// A carrier group is compared only when both methods have it. If only one side has
 				// it, no rows are added.
@@ -551,12 +551,12 @@ namespace Brimerel.GCMS.Hermes
 					// compared with carrier 1 and group 2 with group 2.
 					AuxMethod.Carrier[] carriers1 = (j == 0) ? aux1.Carrier1 : aux1.Carrier2;
 					AuxMethod.Carrier[] carriers2 = (j == 0) ? aux2.Carrier1 : aux2.Carrier2;
-					for (int i = 0; i < 3; i++)
+					for (int i = 0; i < HermesConfig.NumAuxCarriersPerModule; i++)
 					{
 						// Aux carriers are numbered across both groups. For example, j = 0 with i
 						// = 0..2 gives 1..3, and j = 1 with i = 0..2 gives 4..6. Each carrier
 						// array must hold at least three entries.
-						int number = (j * 3) + i + 1;
+						int number = (j * HermesConfig.NumAuxCarriersPerModule) + i + 1;
 						AuxMethod.Carrier c1 = carriers1[i];
 						AuxMethod.Carrier c2 = carriers2[i];
 						AddChange(string.Format(Resources.MethodChange_AuxCarrierMode, number),

@@ -16,10 +16,10 @@ namespace Brimerel.GCMS.Hermes
             // aux carriers. Their elements stay null until they are filled. WaitStatus is not
             // allocated and starts null. DataContractSerializer does not run constructors, so a
             // deserialized status has whatever arrays and lengths the data holds, not these.
-            this.Inlets = new InletStatus[2];
-            this.Detectors = new DetectorStatus[4];
-            this.AuxTemperatures = new TemperatureStatus[4];
-            this.AuxCarriers = new AuxCarrierStatus[6];
+            this.Inlets = new InletStatus[HermesConfig.NumInlets];
+            this.Detectors = new DetectorStatus[HermesConfig.NumDetectors];
+            this.AuxTemperatures = new TemperatureStatus[HermesConfig.MaxAuxHeaters];
+            this.AuxCarriers = new AuxCarrierStatus[HermesConfig.MaxAuxCarriers];
         }
 
         /// <summary>Gets or sets whether the client application is connected to a GC.</summary>
