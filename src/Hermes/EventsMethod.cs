@@ -74,9 +74,9 @@ namespace Brimerel.GCMS.Hermes
             {
                 HermesMethod.AddMethodString(list, Resources.Method_RunTimeEvents);
 
-                foreach (Event run in Events)
+                foreach (Event evnt in Events)
                 {
-                    run.AppendMethodText(list);
+                    evnt.AppendMethodText(list);
                 }
             }
         }

@@ -589,8 +589,8 @@ namespace Brimerel.GCMS.Hermes
             {
                 // A fresh default config supplies the padding entries, so they carry the same
                 // names and sample rate as the constructor gives them.
-                var num = new HermesConfig();
-                DetectorConfig[] tempDetectors = num.Detector;
+                var defaultConfig = new HermesConfig();
+                DetectorConfig[] tempDetectors = defaultConfig.Detector;
 
                 for (int i = 0; i < Detector.Length; i++)
                 {
@@ -911,15 +911,15 @@ namespace Brimerel.GCMS.Hermes
                 for (int i = 0; i < NumInlets; i++)
                 {
                     InletConfig iconfig = Inlet[i];
-                    InletConfig iconfig2 = configOrig.Inlet[i];
+                    InletConfig iconfigorig = configOrig.Inlet[i];
                     // Inlet cryogenics is reported only for an inlet whose type is unchanged and
                     // not None, matching the rule for the other inlet details.
-                    if ((iconfig.InletType == iconfig2.InletType)
+                    if ((iconfig.InletType == iconfigorig.InletType)
                             && (iconfig.InletType != InletType.None))
                     {
                         string inlet = ((Location)i).ToStringMsg();
                         changes.AddChange(string.Format(Resources.Config_HasInletCryogenics, inlet),
-                            iconfig2.HasCryogenics, iconfig.HasCryogenics);
+                            iconfigorig.HasCryogenics, iconfig.HasCryogenics);
                     }
                 }
                 // Cryogenics type is reported only when both configs have cryogenics, either on

@@ -299,7 +299,7 @@ namespace Brimerel.GCMS.Hermes
 
                 if (methodType == InletType.PTV)
                 {
-                    if ((Inlet[i] as PTVMethod).CryogenicsEnable && !config.Inlet[i].HasCryogenics)
+                    if (((PTVMethod)Inlet[i]).CryogenicsEnable && !config.Inlet[i].HasCryogenics)
                     {
                         mismatch = ConfigMismatch.InletCryo;
                         return false;

@@ -234,8 +234,8 @@ namespace Brimerel.GCMS.Hermes
 			{
                 // The per-minute unit text is built first and passed as the fourth format
                 // argument.
-                var minute = String.Format(Resources.RunLogRate_PerMinute, PressureUnits.KPA.ToStringMsg());
-                return String.Format(Resources.RunLogPressureRate_Description, Code.ToStringMsg(), Old.PerMinute.KPA, New.PerMinute.KPA, minute);
+                var perMinuteUnits = String.Format(Resources.RunLogRate_PerMinute, PressureUnits.KPA.ToStringMsg());
+                return String.Format(Resources.RunLogPressureRate_Description, Code.ToStringMsg(), Old.PerMinute.KPA, New.PerMinute.KPA, perMinuteUnits);
 			}
 		}
     }
@@ -371,9 +371,9 @@ namespace Brimerel.GCMS.Hermes
         {
             // decimals sets the raw scale: with 2, 1234 becomes 12.34 V. A negative value
             // multiplies instead: with -1, 1234 becomes 12340 V.
-            double exp = Math.Pow(10, decimals);
-            Old = Voltage.FromVolts(oldValue/exp);
-            New = Voltage.FromVolts(newValue/exp);
+            double scale = Math.Pow(10, decimals);
+            Old = Voltage.FromVolts(oldValue/scale);
+            New = Voltage.FromVolts(newValue/scale);
         }
 
 
