@@ -117,7 +117,7 @@ namespace Brimerel.GCMS.Hermes
 
         protected void AppendTemperatureMethodText(IList<string> list)
         {
-            HermesMethod.AddMethodString(list, string.Format(Resources.Method_TemperatureEnable, BooleanEx.ToOnOff(TemperatureEnable)));
+            HermesMethod.AddMethodString(list, string.Format(Resources.Method_TemperatureEnable, TemperatureEnable.ToOnOff()));
             if (TemperatureEnable)
             {
                 HermesMethod.AddMethodString(list, string.Format(Resources.Method_Temperature, Temperature.Celsius));
@@ -133,7 +133,7 @@ namespace Brimerel.GCMS.Hermes
         {
             if (air)
             {
-                HermesMethod.AddMethodString(list, string.Format(Resources.Method_AirEnable, BooleanEx.ToOnOff(AirEnable)));
+                HermesMethod.AddMethodString(list, string.Format(Resources.Method_AirEnable, AirEnable.ToOnOff()));
                 if (AirEnable)
                 {
                     HermesMethod.AddMethodString(list, string.Format(Resources.Method_AirFlow, AirFlow.MilPerMinute));
@@ -141,7 +141,7 @@ namespace Brimerel.GCMS.Hermes
             }
             if (hydrogen)
             {
-                HermesMethod.AddMethodString(list, string.Format(Resources.Method_HydrogenEnable, BooleanEx.ToOnOff(HydrogenEnable)));
+                HermesMethod.AddMethodString(list, string.Format(Resources.Method_HydrogenEnable, HydrogenEnable.ToOnOff()));
                 if (HydrogenEnable)
                 {
                     HermesMethod.AddMethodString(list, string.Format(Resources.Method_HydrogenFlow, HydrogenFlow.MilPerMinute));
@@ -149,7 +149,7 @@ namespace Brimerel.GCMS.Hermes
             }
             if (makeup)
             {
-                HermesMethod.AddMethodString(list, string.Format(Resources.Method_MakeupGasEnable, BooleanEx.ToOnOff(MakeupGasEnable)));
+                HermesMethod.AddMethodString(list, string.Format(Resources.Method_MakeupGasEnable, MakeupGasEnable.ToOnOff()));
                 if (MakeupGasEnable)
                 {
                     HermesMethod.AddMethodString(list, string.Format(Resources.Method_MakeupGasFlow, MakeupGasFlow.MilPerMinute));
@@ -159,7 +159,7 @@ namespace Brimerel.GCMS.Hermes
 
         protected void AppendSignalMethodText(IList<string> list)
         {
-            HermesMethod.AddMethodString(list, string.Format(Resources.Method_AcquireData, BooleanEx.ToYesNo(AcquireData)));
+            HermesMethod.AddMethodString(list, string.Format(Resources.Method_AcquireData, AcquireData.ToYesNo()));
             var signalProcessing = UseDigitalFilter ? Resources.SignalProcessing_UseFilter : Resources.SignalProcessing_NoFilter;
             HermesMethod.AddMethodString(list, string.Format(Resources.Method_SignalProcessing, signalProcessing));
         }

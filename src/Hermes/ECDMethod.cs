@@ -72,7 +72,7 @@ namespace Brimerel.GCMS.Hermes
 
         public override void AppendMethodText(IList<string> list, Location location)
         {
-            HermesMethod.AddMethodLabel(list, string.Format(Resources.Method_ECDMethod, EnumEx.ToStringMsg(location)));
+            HermesMethod.AddMethodLabel(list, string.Format(Resources.Method_ECDMethod, location.ToStringMsg()));
 
             AppendTemperatureMethodText(list);
             HermesMethod.AddMethodString(list, string.Format(Resources.Method_ECDReferenceCurrent, ReferenceCurrent.NanoAmps));

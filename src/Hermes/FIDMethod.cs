@@ -66,8 +66,8 @@ namespace Brimerel.GCMS.Hermes
 
         public override void AppendMethodText(IList<string> list, Location location)
         {
-            HermesMethod.AddMethodLabel(list, string.Format(Resources.Method_FIDMethod, EnumEx.ToStringMsg(location)));
-            HermesMethod.AddMethodString(list, string.Format(Resources.Method_FlameOn, BooleanEx.ToYesNo(FlameOn)));
+            HermesMethod.AddMethodLabel(list, string.Format(Resources.Method_FIDMethod, location.ToStringMsg()));
+            HermesMethod.AddMethodString(list, string.Format(Resources.Method_FlameOn, FlameOn.ToYesNo()));
             AppendTemperatureMethodText(list);
             // The ignition threshold is reported in picoamps.
             HermesMethod.AddMethodString(list, string.Format(Resources.Method_FIDIgnitionThreshold, IgnitionThreshold.PicoAmps));

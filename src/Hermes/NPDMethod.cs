@@ -70,7 +70,7 @@ namespace Brimerel.GCMS.Hermes
 
         public override void AppendMethodText(IList<string> list, Location location)
         {
-            HermesMethod.AddMethodLabel(list, string.Format(Resources.Method_NPDMethod, EnumEx.ToStringMsg(location)));
+            HermesMethod.AddMethodLabel(list, string.Format(Resources.Method_NPDMethod, location.ToStringMsg()));
 
             // The source current is printed in amps before the temperature lines.
             HermesMethod.AddMethodString(list, string.Format(Resources.Method_NPDSourceCurrent, SourceCurrent.Amps));

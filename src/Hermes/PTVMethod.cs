@@ -366,10 +366,10 @@ namespace Brimerel.GCMS.Hermes
         /// </summary>
         public override void AppendMethodText(IList<string> list, Location location)
         {
-            HermesMethod.AddMethodLabel(list, string.Format(Resources.Method_PTVMethod, EnumEx.ToStringMsg(location)));
-            HermesMethod.AddMethodString(list, string.Format(Resources.Method_PTVMode, EnumEx.ToStringMsg(SplitMode)));
+            HermesMethod.AddMethodLabel(list, string.Format(Resources.Method_PTVMethod, location.ToStringMsg()));
+            HermesMethod.AddMethodString(list, string.Format(Resources.Method_PTVMode, SplitMode.ToStringMsg()));
             AppendTemperatureMethodText(list);
-            HermesMethod.AddMethodString(list, string.Format(Resources.Method_SplitFlowEnable, BooleanEx.ToOnOff(SplitFlowEnable)));
+            HermesMethod.AddMethodString(list, string.Format(Resources.Method_SplitFlowEnable, SplitFlowEnable.ToOnOff()));
             // The split flow value is listed only when split flow is enabled.
             if (SplitFlowEnable)
             {
@@ -387,10 +387,10 @@ namespace Brimerel.GCMS.Hermes
             AppendPurgeMethodText(list);
             AppendCarrierMethodText(list);
 
-            HermesMethod.AddMethodString(list, string.Format(Resources.Method_PTVCryoEnable, BooleanEx.ToOnOff(CryogenicsEnable)));
+            HermesMethod.AddMethodString(list, string.Format(Resources.Method_PTVCryoEnable, CryogenicsEnable.ToOnOff()));
             if (CryogenicsEnable)
             {
-                HermesMethod.AddMethodString(list, string.Format(Resources.Method_PTVCryoCoolStage, EnumEx.ToStringMsg(CryogenicsCoolStage)));
+                HermesMethod.AddMethodString(list, string.Format(Resources.Method_PTVCryoCoolStage, CryogenicsCoolStage.ToStringMsg()));
                 HermesMethod.AddMethodString(list, string.Format(Resources.Method_PTVCryoThreshold, CryogenicsThreshold.Celsius));
                 HermesMethod.AddMethodString(list, string.Format(Resources.Method_PTVCryoTimeout, CryogenicsTimeout.TotalMinutes));
             }
@@ -408,14 +408,14 @@ namespace Brimerel.GCMS.Hermes
             // whatever the flag holds.
             var useRampedPressure = UseRampedPressure && IsSplitless;
 
-            HermesMethod.AddMethodString(list, string.Format(Resources.Method_PTVUseEvapPhase, BooleanEx.ToYesNo(UseEvaporationPhase)));
-            HermesMethod.AddMethodString(list, string.Format(Resources.Method_PTVUseCleanPhase, BooleanEx.ToYesNo(UseCleaningPhase)));
-            HermesMethod.AddMethodString(list, string.Format(Resources.Method_PTVUseRampedPressure, BooleanEx.ToYesNo(useRampedPressure)));
+            HermesMethod.AddMethodString(list, string.Format(Resources.Method_PTVUseEvapPhase, UseEvaporationPhase.ToYesNo()));
+            HermesMethod.AddMethodString(list, string.Format(Resources.Method_PTVUseCleanPhase, UseCleaningPhase.ToYesNo()));
+            HermesMethod.AddMethodString(list, string.Format(Resources.Method_PTVUseRampedPressure, useRampedPressure.ToYesNo()));
             // TotalMinutes gives fractional minutes, for example 30 s shows as 0.5.
             HermesMethod.AddMethodString(list, string.Format(Resources.Method_PTVTransferTemperatureDelay, TransferTemperatureDelay.TotalMinutes));
             if (IsSolventSplitOrLargeVolume)
             {
-                HermesMethod.AddMethodString(list, string.Format(Resources.Method_PTVPostCycleTempMode, EnumEx.ToStringMsg(PostCycleTemperatureMode)));
+                HermesMethod.AddMethodString(list, string.Format(Resources.Method_PTVPostCycleTempMode, PostCycleTemperatureMode.ToStringMsg()));
             }
             if (useRampedPressure)
             {
@@ -425,7 +425,7 @@ namespace Brimerel.GCMS.Hermes
             if (IsSolventSplitOrLargeVolume)
             {
                 HermesMethod.AddMethodString(list, string.Format(Resources.Method_PTVInjectFlow, InjectFlow.MilPerMinute));
-                HermesMethod.AddMethodString(list, string.Format(Resources.Method_PTVInjectBackflush, BooleanEx.ToOnOff(InjectBackflush)));
+                HermesMethod.AddMethodString(list, string.Format(Resources.Method_PTVInjectBackflush, InjectBackflush.ToOnOff()));
             }
             // Evaporation settings appear only when that phase is used. The transfer settings
             // below are always listed for PTV modes.
@@ -461,7 +461,7 @@ namespace Brimerel.GCMS.Hermes
                 if (IsSolventSplitOrLargeVolume)
                 {
                     HermesMethod.AddMethodString(list, string.Format(Resources.Method_PTVCleanFlow, CleanFlow.MilPerMinute));
-                    HermesMethod.AddMethodString(list, string.Format(Resources.Method_PTVCleanBackflush, BooleanEx.ToOnOff(CleanBackflush)));
+                    HermesMethod.AddMethodString(list, string.Format(Resources.Method_PTVCleanBackflush, CleanBackflush.ToOnOff()));
                 }
             }
         }
