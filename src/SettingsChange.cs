@@ -319,7 +319,7 @@ namespace Brimerel.GCMS
         }
 
         /// <summary>
-        /// Add a change to Temperature valued parameter, to display as Celcius
+        /// Add a change to Temperature valued parameter, to display as Celsius
         /// </summary>
         public void AddChange(string description, Temperature oldTemperature, Temperature newTemperature)
         {

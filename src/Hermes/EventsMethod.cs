@@ -469,8 +469,8 @@ namespace Brimerel.GCMS.Hermes
                 base()
             {
                 this.Index = 0;
-                // The two-argument-style defaults make a switching event. Only the duration
-                // constructor creates a sampling event.
+                // These defaults make a switching event. Only the duration constructor creates a
+                // sampling event.
                 this.ValveType = ValveType.Switching;
                 this.On = false;
                 this.Duration = TimeSpan.Zero;

@@ -419,7 +419,7 @@ namespace Brimerel.GCMS.Hermes
                     TCDMethod tcd = (TCDMethod)Detector[i];
                     if (tcd.FilamentPowerOn)
                     {
-                        // Either front carrier (from inlet 0) or back carrier (from inlet 1) must be on
+                        // The carrier that CarrierSource selects (front from inlet 0, rear from inlet 1) must be on.
                         // An empty inlet slot has no carrier.
                         if ((tcd.CarrierSource == TCDCarrierSource.Front && (GetInletType(0) == InletType.None || !Inlet[0].IsCarrierOn)) ||
                             (tcd.CarrierSource == TCDCarrierSource.Rear && (GetInletType(1) == InletType.None || !Inlet[1].IsCarrierOn)))

@@ -308,8 +308,8 @@ namespace Brimerel.GCMS.Hermes
 						sslInlet1.SplitlessTime, sslInlet2.SplitlessTime);
 					break;
 				case InletType.PTV:
-					// The PTV rows that follow format their labels with the location only, without
-					// the inlet name.
+					// The PTV-only rows after the four split rows format their labels with the
+					// location only, without the inlet name.
 					PTVMethod ptvInlet1 = (PTVMethod)inlet1;
 					PTVMethod ptvInlet2 = (PTVMethod)inlet2;
 					AddChange(string.Format(Resources.MethodChange_SplitMode, locationName, inletName),
@@ -547,8 +547,8 @@ namespace Brimerel.GCMS.Hermes
 
 				if (hasAuxCarrier1 && hasAuxCarrier2)
 				{
-					// The same j selects the matching group on both sides, so carrier 1 is
-					// compared with carrier 1 and group 2 with group 2.
+					// The same j selects the matching group on both sides, so group 1 is
+					// compared with group 1 and group 2 with group 2.
 					AuxMethod.Carrier[] carriers1 = (j == 0) ? aux1.Carrier1 : aux1.Carrier2;
 					AuxMethod.Carrier[] carriers2 = (j == 0) ? aux2.Carrier1 : aux2.Carrier2;
 					for (int i = 0; i < HermesConfig.NumAuxCarriersPerModule; i++)

@@ -199,7 +199,7 @@ namespace Brimerel.GCMS.Hermes
         }
 
         /// <summary>Custom maintenance entry constructor.</summary>
-        /// <param name="timeStamp">The date and time of the maintenance entry.</param>>
+        /// <param name="timeStamp">The date and time of the maintenance entry.</param>
         /// <param name="index">The index of the custom maintenance item.</param>
         /// <param name="description">A brief description of the custom maintenance item.</param>
         public MaintenanceEntry(DateTime timeStamp, int index, string description)

@@ -57,8 +57,7 @@ namespace Brimerel.GCMS.Hermes.DeviceInfo
         /// </summary>
         public static readonly TimeSpan GasSaverTime_Min = TimeSpan.Zero;
         /// <summary>
-        /// Same 999.99-minute cap as HoldTime_Max. Its name puts Max first, unlike the _Min and
-        /// _Default members beside it, so search for it by this name.
+        /// Same 999.99-minute cap as HoldTime_Max.
         /// </summary>
         public static readonly TimeSpan MaxGasSaverTime = Oven.AcquisitionTime_Max;
         public static readonly TimeSpan GasSaverTime_Default = TimeSpan.FromMinutes(2.0);

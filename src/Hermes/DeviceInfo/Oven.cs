@@ -51,7 +51,7 @@ namespace Brimerel.GCMS.Hermes.DeviceInfo
         public static readonly TimeSpan ReadyDelay_Default = TimeSpan.Zero;
 
         /// <summary>
-        /// CryoTheshold constraints and defaults.
+        /// CryoThreshold constraints and defaults.
         /// </summary>
         public static readonly Temperature CryoThreshold_Min = Temperature.FromCelsius(40);
         /// <summary>
